@@ -1,0 +1,68 @@
+using ICE.Infrastructure.IoC;
+using Microsoft.Extensions.DependencyInjection;
+using WebSocket.Client.Client;
+using WebSocket.Client.Common;
+using WebSocket.Client.Config;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WebSocket.Client.Tests
+{
+    public class StartupTests
+    {
+        private const string HubUrl = "ws://localhost:5080/hub";
+
+        [Fact]
+        public void PolicyReadsShippedSettings()
+        {
+            ISignalRPolicy policy = new DefaultSignalRPolicy();
+
+            Assert.Equal(HubUrl, policy.HubUrl);
+            Assert.Equal("/hub", policy.EndpointPath);
+            Assert.False(string.IsNullOrEmpty(policy.PreSharedPassPhrase));
+        }
+
+        [Fact]
+        public void ModuleRegistersClientAndPolicyAndConfiguresFactory()
+        {
+            var services = new ServiceCollection();
+            new WebsocketClientStartupModule().Configure(new RegistrationBuilder(services));
+            var provider = services.BuildServiceProvider();
+
+            Assert.Equal(HubUrl, provider.GetRequiredService<ISignalRPolicy>().HubUrl);
+            Assert.Same(provider.GetRequiredService<IWebSocketClient>(), provider.GetRequiredService<IWebSocketClient>());
+            Assert.Equal(HubUrl, provider.GetRequiredService<IWebSocketClient>().HubAddress);
+            Assert.Equal(HubUrl, ClientWebSocketFactory.HubUrl);
+            Assert.Equal(new DefaultSignalRPolicy().PreSharedPassPhrase, ClientWebSocketFactory.PreSharedPassPhrase);
+        }
+
+        [Fact]
+        public void FactoryIsNullWithoutHubUrl()
+        {
+            var hubUrl = ClientWebSocketFactory.HubUrl;
+            ClientWebSocketFactory.HubUrl = null;
+            try
+            {
+                Assert.Null(ClientWebSocketFactory.GetFactory(_ => Task.CompletedTask));
+                Assert.Null(IWebSocketClient.GetClient(_ => Task.CompletedTask));
+            }
+            finally
+            {
+                ClientWebSocketFactory.HubUrl = hubUrl;
+            }
+        }
+
+        [Fact]
+        public void MessageIdFollowsContent()
+        {
+            var first = MessageSignalR.GetInstance(new UserIdRec { Id = "1", Name = "Jan" });
+            var same = MessageSignalR.GetInstance(new UserIdRec { Id = "1", Name = "Jan" });
+            var other = MessageSignalR.GetInstance(new UserIdRec { Id = "2", Name = "Jan" });
+
+            Assert.Equal(first.Id, same.Id);
+            Assert.NotEqual(first.Id, other.Id);
+            Assert.Contains("Jan", first.ToString());
+        }
+    }
+}
