@@ -68,6 +68,7 @@ namespace WebSocket.Client.Client
                     MessageR = "Pieczęć - melduje gotowość do użycia!!!" 
                 }
             };
+            await ToHub(message);
         }
 
         public async Task Stop()
@@ -87,6 +88,7 @@ namespace WebSocket.Client.Client
             {
                 throw new ArgumentNullException("Nie zdefiniowano funkcji nasłuchu: FromHubAction");
             }
+            _hubConnection.Remove("FromHub");
             _hubConnection.On<WebSocketMessage>("FromHub", message => 
                 FromHubAction.Invoke(message));
         }

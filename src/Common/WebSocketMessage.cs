@@ -24,7 +24,7 @@ namespace WebSocket.Client.Common
         {
             var tnx = Base64.Decode(Message.TokenB64);
             var challenge= AES.DecryptByteArray(tnx, pass);
-            return Equals(challenge,Message.Challenge);
+            return Equals(System.Text.Encoding.UTF8.GetString(challenge), Message.Challenge);
         }
     }
 

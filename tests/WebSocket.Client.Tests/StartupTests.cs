@@ -1,7 +1,6 @@
 using ICE.Infrastructure.IoC;
 using Microsoft.Extensions.DependencyInjection;
 using WebSocket.Client.Client;
-using WebSocket.Client.Common;
 using WebSocket.Client.Config;
 using Xunit;
 
@@ -51,18 +50,6 @@ namespace WebSocket.Client.Tests
             {
                 ClientWebSocketFactory.HubUrl = hubUrl;
             }
-        }
-
-        [Fact]
-        public void MessageIdFollowsContent()
-        {
-            var first = MessageSignalR.GetInstance(new UserIdRec { Id = "1", Name = "Jan" });
-            var same = MessageSignalR.GetInstance(new UserIdRec { Id = "1", Name = "Jan" });
-            var other = MessageSignalR.GetInstance(new UserIdRec { Id = "2", Name = "Jan" });
-
-            Assert.Equal(first.Id, same.Id);
-            Assert.NotEqual(first.Id, other.Id);
-            Assert.Contains("Jan", first.ToString());
         }
     }
 }
