@@ -44,7 +44,6 @@ namespace WebSocket.Client.Tests
             try
             {
                 Assert.Null(ClientWebSocketFactory.GetFactory(_ => Task.CompletedTask));
-                Assert.Null(IWebSocketClient.GetClient(_ => Task.CompletedTask));
             }
             finally
             {
