@@ -39,6 +39,7 @@ namespace WebSocket.Client.Client;
             }
 
             if(_factory==null) _factory = new ClientWebSocketFactory(HubUrl);
+            _timer?.Dispose();
             _timer = new System.Threading.Timer(SetupSignalRConnection, fromHubAction, _updateInterval, _updateInterval);
             return _factory;
         }
@@ -78,9 +79,9 @@ namespace WebSocket.Client.Client;
                       }
 
                   }
-                  catch 
+                  catch (Exception e)
                   {
-                    _log.Warn($"Nie można nawiązać łączności z hubem: {HubUrl}");
+                    _log.Warn($"Nie można nawiązać łączności z hubem: {HubUrl}: {e.Message}");
             }
        }
 

@@ -14,7 +14,7 @@ namespace WebSocket.Client.Config
         private const string FileName = "signalr";
         private static ILogger _log = LogManager.Get("DefaultSignalRPolicy");
 
-        private SignalRConfiguration _config;
+        private SignalRConfiguration _config = new SignalRConfiguration();
 
         public DefaultSignalRPolicy()
         {
