@@ -88,8 +88,8 @@ namespace WebSocket.Client.Client
             {
                 throw new ArgumentNullException("Nie zdefiniowano funkcji nasłuchu: FromHubAction");
             }
-            _hubConnection.Remove("FromHub");
-            _hubConnection.On<WebSocketMessage>("FromHub", message => 
+            _hubConnection.Remove(Methods.Functions.HubSendToClient);
+            _hubConnection.On<WebSocketMessage>(Methods.Functions.HubSendToClient, message => 
                 FromHubAction.Invoke(message));
         }
 
@@ -100,7 +100,7 @@ namespace WebSocket.Client.Client
         {
             if (IsConnected)
             {
-                await _hubConnection.SendAsync("FromClient", message);
+                await _hubConnection.SendAsync(Methods.Functions.ClientInvokeHubMethod, message);
                 _log.Debug($"ToHub wysłał do Huba {message.Message.Id}");
             }
 
