@@ -41,7 +41,7 @@ namespace WebSocket.Client.Client
                 .WithUrl(url, Microsoft.AspNetCore.Http.Connections.HttpTransportType.WebSockets,options =>
                 {
                     options.SkipNegotiation = true;
-                    options.WebSocketConfiguration = options1 => options1.RemoteCertificateValidationCallback = (
+                    options.WebSocketConfiguration = webSocketOptions => webSocketOptions.RemoteCertificateValidationCallback = (
                         (sender, certificate, chain, errors) => errors == System.Net.Security.SslPolicyErrors.None);
                 })
                 .WithAutomaticReconnect()

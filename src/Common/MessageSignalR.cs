@@ -43,8 +43,8 @@ namespace WebSocket.Client.Common
 
         private static string CountId(object ob)
         {
-            var cyrptor = new SHA256Managed();
-            byte[] hashByte = cyrptor.ComputeHash(System.Text.Encoding.UTF8.GetBytes(JsonSerializer.Serialize(ob)));
+            var sha256 = new SHA256Managed();
+            byte[] hashByte = sha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(JsonSerializer.Serialize(ob)));
             return Convert.ToBase64String(hashByte);
         }
     }

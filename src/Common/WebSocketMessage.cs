@@ -22,8 +22,8 @@ namespace WebSocket.Client.Common
         
         public bool validate(string pass)
         {
-            var tnx = Base64.Decode(Message.TokenB64);
-            var challenge= AES.DecryptByteArray(tnx, pass);
+            var token = Base64.Decode(Message.TokenB64);
+            var challenge= AES.DecryptByteArray(token, pass);
             return Equals(System.Text.Encoding.UTF8.GetString(challenge), Message.Challenge);
         }
     }

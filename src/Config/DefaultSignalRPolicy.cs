@@ -41,9 +41,9 @@ namespace WebSocket.Client.Config
         public string PreSharedPassPhrase     => _config.PreSharedPassPhrase;
         public string HubUrl => _config.HubUrl;
 
-        private string CheckSettingsValues(string path)
+        private string CheckSettingsValues(string value)
         {
-            return ConfigFileHelper.ResolveIceSettingValue(path);
+            return ConfigFileHelper.ResolveIceSettingValue(value);
         }
 
 
