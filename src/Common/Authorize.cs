@@ -18,9 +18,7 @@ namespace WebSocket.Client.Common
 
             if (TokenB64 != null)
             {
-                {
-                    str.Append("Token : ").Append(TokenB64).Append('\n');
-                }
+                str.Append("Token : ").Append(TokenB64).Append('\n');
             }
             
              return str.ToString();
